@@ -52,10 +52,10 @@ public class BuyCoin : MonoBehaviour {
         param.product.id = "productName";
         param.product.price = price[index];
         param.product.description = "购买" + coinText;
-        // This callback credits coins only; hints and the gift flag are granted in PlayEffect.
+        // This callback only starts the effect; PlayEffect grants the coins, hints and the gift flag.
         param.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
         {
-            CoinData.Instance.currentCoinNum += coins[index];
+            StartCoroutine(PlayEffect(index));
         });
         param.cbi.Add(TJ.DevKit.EventType.不发奖励, () =>
         {

@@ -169,14 +169,14 @@ public class Duihuanma : MonoBehaviour
 
         var clampedInput = Input.text;
         var input = Input.text;
-        if (input.Length != 10)
-        {
-            TipText.text = "输入兑换码错误";
-            return;
-        }
         if (string.IsNullOrEmpty(Input.text))
         {
             TipText.text = "请输入兑换码";
+            return;
+        }
+        if (input.Length != 10)
+        {
+            TipText.text = "输入兑换码错误";
             return;
         }
         else
@@ -328,12 +328,12 @@ public class Duihuanma : MonoBehaviour
     public const int REDEEM_CD = 10;
     public const string REDEEM_KEY = "Redeem";
     /// <summary>
-    /// Shows an ad after a successful redeem unless CdOver reports true for the "Redeem" key with a
-    /// cooldown of 10. Once the ad is shown, the timer for the key is restarted.
+    /// Shows an ad after a successful redeem unless one was shown for the "Redeem" key in the last
+    /// 10 seconds. Once the ad is shown, the timer for the key is restarted.
     /// </summary>
     void ShowExtraAd()
     {
-        if (Singleton<AdsTimeManager>.instance.CdOver(REDEEM_KEY, REDEEM_CD))
+        if (!Singleton<AdsTimeManager>.instance.CdOver(REDEEM_KEY, REDEEM_CD))
         {
             return;
         }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ShopPencel : MonoBehaviour
+{
+    public static void Unlock(int id)
+    {
+        PlayerPrefs.SetInt("PencilUnlocked" + id, 1);
+    }
+}

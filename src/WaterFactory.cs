@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class WaterFactory : MonoBehaviour
+{
+    // Completed levels, counted by FinishManager to space out its ads.
+    public static int checkTime;
+}
