@@ -241,7 +241,7 @@ namespace UnityEngine
     /// <summary>The frame loop the host drives: lifecycle calls, input, coroutines and tweens.</summary>
     public static class Engine
     {
-        public const float FrameTime = 0.02f;
+        const float FrameTime = 0.02f;
         static List<(MonoBehaviour owner, IEnumerator routine, float at)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
 
         internal static void AwakeAll()
@@ -286,10 +286,12 @@ namespace UnityEngine
                     }
             var due = routines;
             routines = new List<(MonoBehaviour, IEnumerator, float)>();
-            foreach (var r in due)
-                if (!r.owner.gameObject.activeInHierarchy) continue;
-                else if (Time.time >= r.at) Resume(r.owner, r.routine);
+            // A routine stops with its object; the others go on once their wait is over.
+            foreach (var r in due.Where(r => r.owner.gameObject.activeInHierarchy))
+            {
+                if (Time.time >= r.at) Resume(r.owner, r.routine);
                 else routines.Add(r);
+            }
             DG.Tweening.DOTween.Update(FrameTime);
         }
 
