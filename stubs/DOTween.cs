@@ -111,13 +111,18 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tween DOScale(this Transform target, Vector3 endValue, float duration)
+        static Tween To(Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration)
         {
             return new Tween(duration, () =>
             {
-                Vector3 start = target.localScale;
-                return f => target.localScale = Vector3.Lerp(start, endValue, f);
+                Vector3 start = getter();
+                return f => setter(Vector3.Lerp(start, endValue, f));
             });
+        }
+
+        public static Tween DOScale(this Transform target, Vector3 endValue, float duration)
+        {
+            return To(() => target.localScale, v => target.localScale = v, endValue, duration);
         }
 
         public static Tween DOScale(this Transform target, float endValue, float duration)
@@ -127,11 +132,7 @@ namespace DG.Tweening
 
         public static Tween DORotate(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tween(duration, () =>
-            {
-                Vector3 start = target.localEulerAngles;
-                return f => target.localEulerAngles = Vector3.Lerp(start, endValue, f);
-            });
+            return To(() => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration);
         }
 
         public static Tween DOFade(this CanvasGroup target, float endValue, float duration)

@@ -53,7 +53,7 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             activeSelf = value;
-            Engine.AwakeAll();
+            if (value) Engine.AwakeAll();
         }
 
         public T AddComponent<T>() where T : Component, new()
@@ -247,13 +247,18 @@ namespace UnityEngine
         internal static void AwakeAll()
         {
             if (SceneManager.loading) return;
-            foreach (GameObject o in GameObject.all.ToArray())
-                foreach (MonoBehaviour m in o.components.OfType<MonoBehaviour>().ToArray())
-                    if (!m.awoken && o.activeInHierarchy)
-                    {
-                        m.awoken = true;
-                        m.Call("Awake");
-                    }
+            foreach (MonoBehaviour m in Scripts())
+                if (!m.awoken && m.gameObject.activeInHierarchy)
+                {
+                    m.awoken = true;
+                    m.Call("Awake");
+                }
+        }
+
+        /// <summary>A copy: handlers add and destroy objects while it is walked.</summary>
+        static MonoBehaviour[] Scripts()
+        {
+            return GameObject.all.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray();
         }
 
         internal static void Resume(MonoBehaviour owner, IEnumerator routine)
@@ -273,17 +278,16 @@ namespace UnityEngine
             Time.time += FrameTime;
             Input.down = Input.next;
             Input.next = KeyCode.None;
-            foreach (GameObject o in GameObject.all.ToArray())
-                foreach (MonoBehaviour m in o.components.OfType<MonoBehaviour>().ToArray())
-                    if (m.enabled && o.activeInHierarchy)
+            foreach (MonoBehaviour m in Scripts())
+                if (m.enabled && m.gameObject.activeInHierarchy)
+                {
+                    if (!m.started)
                     {
-                        if (!m.started)
-                        {
-                            m.started = true;
-                            m.Call("Start");
-                        }
-                        m.Call("Update");
+                        m.started = true;
+                        m.Call("Start");
                     }
+                    m.Call("Update");
+                }
             var due = routines;
             routines = new List<(MonoBehaviour, IEnumerator, float)>();
             // A routine stops with its object; the others go on once their wait is over.
