@@ -12,6 +12,7 @@ public class GameAddSet : MonoBehaviour{
         if (instance != null)
         {
             Destroy(gameObject);
+            return;
         }
         instance = this;
         DontDestroyOnLoad(gameObject);

@@ -119,6 +119,7 @@ public class JobTests
         TJAds.freeAd = true;
         Program.Start();
         Engine.Frame();
+        Assert.Same(Find("GameAddSet").GetComponent<GameAddSet>(), GameAddSet.instance);
         Assert.False(PlayerPrefs.HasKey("VipType"));
         Assert.False(PlayerPrefs.HasKey("StartTime"));
         Assert.False(PlayerPrefs.HasKey("LastGetAwardTime"));
