@@ -153,7 +153,6 @@ public class Duihuanma : MonoBehaviour
             FadeManager.Instance.JumpScene("Start", 0.5f);
         }
         // An ad is shown on every close, whether or not anything was redeemed.
-        TJAds.Param p = new TJAds.Param();
         TJAds.ShowNormal();
     }
 
