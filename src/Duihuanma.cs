@@ -166,7 +166,6 @@ public class Duihuanma : MonoBehaviour
         string text;
         int probablyNum = 0;
 
-        var clampedInput = Input.text;
         var input = Input.text;
         if (string.IsNullOrEmpty(Input.text))
         {
@@ -184,7 +183,7 @@ public class Duihuanma : MonoBehaviour
             // leaves "00042", which parses to 42 and falls inside 1..8000.
             if (input.StartsWith("ASBYX"))
             {
-                text = clampedInput.Replace("ASBYX", string.Empty);
+                text = input.Replace("ASBYX", string.Empty);
                 probablyNum = IntParse(text, 0);
 
                 // A prefix match whose number falls outside this range changes nothing, not even
@@ -208,7 +207,7 @@ public class Duihuanma : MonoBehaviour
             }
             else if (input.StartsWith("BSBYX"))
             {
-                text = clampedInput.Replace("BSBYX", string.Empty);
+                text = input.Replace("BSBYX", string.Empty);
                 probablyNum = IntParse(text, 0);
 
                 if (probablyNum >= 1 && probablyNum <= 10000)
@@ -229,7 +228,7 @@ public class Duihuanma : MonoBehaviour
             }
             else if (input.StartsWith("CSBYX"))
             {
-                text = clampedInput.Replace("CSBYX", string.Empty);
+                text = input.Replace("CSBYX", string.Empty);
                 probablyNum = IntParse(text, 0);
 
                 if (probablyNum >= 1 && probablyNum <= 8000)
@@ -249,7 +248,7 @@ public class Duihuanma : MonoBehaviour
             }
             else if (input.StartsWith("ASDSB"))
             {
-                text = clampedInput.Replace("ASDSB", string.Empty);
+                text = input.Replace("ASDSB", string.Empty);
                 probablyNum = IntParse(text, 0);
 
                 if (probablyNum >= 1 && probablyNum <= 10000)
@@ -273,7 +272,7 @@ public class Duihuanma : MonoBehaviour
             }
             else if (input.StartsWith("BSDSB"))
             {
-                text = clampedInput.Replace("BSDSB", string.Empty);
+                text = input.Replace("BSDSB", string.Empty);
                 probablyNum = IntParse(text, 0);
 
                 if (probablyNum >= 1 && probablyNum <= 10000)
@@ -297,7 +296,7 @@ public class Duihuanma : MonoBehaviour
 
             else if (input.StartsWith("DSBYX"))
             {
-                text = clampedInput.Replace("DSBYX", string.Empty);
+                text = input.Replace("DSBYX", string.Empty);
                 probablyNum = IntParse(text, 0);
 
                 if (probablyNum >= 1 && probablyNum <= 5000)
