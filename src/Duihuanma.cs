@@ -164,7 +164,7 @@ public class Duihuanma : MonoBehaviour
     {
         Debug.Log("输入的值是：" + Input.text);
         string text;
-        int probablyNum = 0;
+        int codeNumber = 0;
 
         var input = Input.text;
         if (string.IsNullOrEmpty(Input.text))
@@ -184,11 +184,11 @@ public class Duihuanma : MonoBehaviour
             if (input.StartsWith("ASBYX"))
             {
                 text = input.Replace("ASBYX", string.Empty);
-                probablyNum = IntParse(text, 0);
+                codeNumber = IntParse(text, 0);
 
                 // A prefix match whose number falls outside this range changes nothing, not even
                 // the tip text.
-                if (probablyNum >= 1 && probablyNum <= 8000)
+                if (codeNumber >= 1 && codeNumber <= 8000)
                 {
                     if (HasGive_200_CoinGift)
                     {
@@ -208,9 +208,9 @@ public class Duihuanma : MonoBehaviour
             else if (input.StartsWith("BSBYX"))
             {
                 text = input.Replace("BSBYX", string.Empty);
-                probablyNum = IntParse(text, 0);
+                codeNumber = IntParse(text, 0);
 
-                if (probablyNum >= 1 && probablyNum <= 10000)
+                if (codeNumber >= 1 && codeNumber <= 10000)
                 {
                     if (HasGive_300_CoinGift)
                     {
@@ -229,9 +229,9 @@ public class Duihuanma : MonoBehaviour
             else if (input.StartsWith("CSBYX"))
             {
                 text = input.Replace("CSBYX", string.Empty);
-                probablyNum = IntParse(text, 0);
+                codeNumber = IntParse(text, 0);
 
-                if (probablyNum >= 1 && probablyNum <= 8000)
+                if (codeNumber >= 1 && codeNumber <= 8000)
                 {
                     if (HasGive_4_HintGift)
                     {
@@ -249,9 +249,9 @@ public class Duihuanma : MonoBehaviour
             else if (input.StartsWith("ASDSB"))
             {
                 text = input.Replace("ASDSB", string.Empty);
-                probablyNum = IntParse(text, 0);
+                codeNumber = IntParse(text, 0);
 
-                if (probablyNum >= 1 && probablyNum <= 10000)
+                if (codeNumber >= 1 && codeNumber <= 10000)
                 {
                     if (HasGive_12_PencilGift)
                     {
@@ -273,9 +273,9 @@ public class Duihuanma : MonoBehaviour
             else if (input.StartsWith("BSDSB"))
             {
                 text = input.Replace("BSDSB", string.Empty);
-                probablyNum = IntParse(text, 0);
+                codeNumber = IntParse(text, 0);
 
-                if (probablyNum >= 1 && probablyNum <= 10000)
+                if (codeNumber >= 1 && codeNumber <= 10000)
                 {
                     if (HasGive_11_PencilGift)
                     {
@@ -297,9 +297,9 @@ public class Duihuanma : MonoBehaviour
             else if (input.StartsWith("DSBYX"))
             {
                 text = input.Replace("DSBYX", string.Empty);
-                probablyNum = IntParse(text, 0);
+                codeNumber = IntParse(text, 0);
 
-                if (probablyNum >= 1 && probablyNum <= 5000)
+                if (codeNumber >= 1 && codeNumber <= 5000)
                 {
                     if (HasGive_500_CoinGift)
                     {
